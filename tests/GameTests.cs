@@ -13,7 +13,7 @@ using Xunit;
 /// </summary>
 public class GameTests
 {
-    private static readonly string url = StartServer();
+    private static readonly string url;
     private static int phones;
     private readonly StringWriter log = new StringWriter();
     private readonly GetToken gettoken;
@@ -25,16 +25,15 @@ public class GameTests
         gettoken = Program.BuildScene(url);
     }
 
-    private static string StartServer()
+    //在第一个测试之前：存档放到临时目录，不动本机玩家的存档；服务器替身开在本机的空闲端口
+    static GameTests()
     {
-        //存档放在临时目录，不动本机玩家的存档
         Environment.SetEnvironmentVariable("XDG_DATA_HOME", Path.Combine(Path.GetTempPath(), "QuizGameTests"));
         TcpListener free = new TcpListener(IPAddress.Loopback, 0);
         free.Start();
-        int port = ((IPEndPoint)free.LocalEndpoint).Port;
+        url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port;
         free.Stop();
-        QuizServer.Start("http://127.0.0.1:" + port);
-        return "http://127.0.0.1:" + port;
+        QuizServer.Start(url);
     }
 
     private static void Input(params string[] lines)

@@ -203,7 +203,7 @@ namespace UnityEngine
     /// </summary>
     public static class PlayerPrefs
     {
-        private static readonly string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "QuizGame", "playerprefs.json");
+        private static readonly string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "QuizGame", "playerprefs.json");
 
         private static Dictionary<string, string> Load()
         {
