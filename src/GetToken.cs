@@ -1307,7 +1307,6 @@ public class GetToken : MonoBehaviour
             taskptypetoday = 2;
         }
         StartCoroutine(AddpullTasklibrary(postaddpullTasklibrary));
-        OnGetListTaskLibraryBytoday();
         Debug.Log("领取" + currtid);
     }
     IEnumerator AddpullTasklibrary(string url)
@@ -1352,6 +1351,7 @@ public class GetToken : MonoBehaviour
               
                 Debug.Log("领取任务成功");
                 OnGetlisttasklibraryByaccu();
+                OnGetListTaskLibraryBytoday();
                 gameManager.UpdateTaskReward();
             }
             else

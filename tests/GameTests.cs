@@ -189,7 +189,7 @@ public class GameTests
         Assert.Contains("ShowToast(任务未完成)", log.ToString());
 
         Answer(true);
-        Input("GetToken AddDailypullTaskLibrary", "GetToken OnGetListTaskLibraryBytoday");
+        Input("GetToken AddDailypullTaskLibrary");
         Assert.Equal(0.06m, Total);
         Assert.Equal("True", gettoken.todayIsPull[0]);
 
