@@ -3,6 +3,7 @@ using Newtonsoft.Json.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -1499,14 +1500,14 @@ public class GetToken : MonoBehaviour
         payprice = 0.3f;
         string timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
         string nonce = Guid.NewGuid().ToString();
-        GetDictionaryString(new string[] { "price" }, new string[] { payprice.ToString() });
+        GetDictionaryString(new string[] { "price" }, new string[] { payprice.ToString(CultureInfo.InvariantCulture) });
         sign = publickey + timespan + nonce + this.parameter + privatekey;
         sign = Encryption(sign);
 
         url = theURL + url;
 
         Dictionary<string, string> parameter = new Dictionary<string, string>();
-        parameter.Add("price", payprice.ToString());
+        parameter.Add("price", payprice.ToString(CultureInfo.InvariantCulture));
 
         UnityWebRequest request = UnityWebRequest.Post(url, parameter);
         /*****以下为添加网络请求头信息***/
