@@ -213,6 +213,21 @@ public class GetToken : MonoBehaviour
         return result;
     }
     #endregion
+    /// <summary>
+    /// 解析服务器的返回；断网或返回的不是 JSON（如错误页）时当作失败：code 为 0，message 为网络的错误
+    /// </summary>
+    JObject ParseResult(string result, string error)
+    {
+        JObject results = null;
+        try
+        {
+            results = JsonConvert.DeserializeObject(result) as JObject;
+        }
+        catch (JsonException)
+        {
+        }
+        return results ?? new JObject { { "code", 0 }, { "message", error } };
+    }
     #region 登录注册绑定
     public static string GetAndroidID()
     {
@@ -277,7 +292,7 @@ public class GetToken : MonoBehaviour
         {
             string loginresult = www.text;
             Debug.Log("登录" + loginresult);
-            JObject loginresultresult = (JObject)JsonConvert.DeserializeObject(loginresult);
+            JObject loginresultresult = ParseResult(loginresult, www.error);
             code = int.Parse(loginresultresult["code"].ToString());
             string message = loginresultresult["message"].ToString();
             if (code == 200)
@@ -388,7 +403,7 @@ public class GetToken : MonoBehaviour
         {
             string registerResult = www.text;
             Debug.Log(www.text);
-            JObject registerResults = (JObject)JsonConvert.DeserializeObject(registerResult);
+            JObject registerResults = ParseResult(registerResult, www.error);
             string value = registerResults["code"].ToString();
             string value1 = registerResults["message"].ToString();
             code = int.Parse(value);
@@ -527,7 +542,7 @@ public class GetToken : MonoBehaviour
         {
             string loginresult = www.text;
             Debug.Log("账号密码登录" + www.text);
-            JObject loginresultresult = (JObject)JsonConvert.DeserializeObject(loginresult);
+            JObject loginresultresult = ParseResult(loginresult, www.error);
             string value = loginresultresult["code"].ToString();
             string value1 = loginresultresult["message"].ToString();
             code = int.Parse(value);
@@ -610,7 +625,7 @@ public class GetToken : MonoBehaviour
         yield return request.SendWebRequest();
         string message = request.downloadHandler.text;
         Debug.Log("微信登录" + message);
-        JObject loginresultresult = (JObject)JsonConvert.DeserializeObject(message);
+        JObject loginresultresult = ParseResult(message, request.error);
         code = int.Parse((loginresultresult["code"]).ToString());
         string codemessage = loginresultresult["message"].ToString();
        
@@ -681,7 +696,7 @@ public class GetToken : MonoBehaviour
         {
             string loginresult = www.text;
             Debug.Log("游客登录"+loginresult);
-            JObject loginresultresult = (JObject)JsonConvert.DeserializeObject(loginresult);
+            JObject loginresultresult = ParseResult(loginresult, www.error);
             string value = loginresultresult["code"].ToString();
             string value1 = loginresultresult["message"].ToString();
             code = int.Parse(value);
@@ -1157,14 +1172,16 @@ public class GetToken : MonoBehaviour
         {
             string message = www.text;
             Debug.Log("九宫格抽奖" + message);
-            JObject loginresultresult = (JObject)JsonConvert.DeserializeObject(message);
-
-            string value2 = ((JObject)loginresultresult["data"])["price"].ToString();
-            string value3 = ((JObject)loginresultresult["data"])["totalprice"].ToString();
-            string value4 = ((JObject)loginresultresult["data"])["txamount"].ToString();
-            horseracelampreward = Convert.ToSingle(value2);
-            thetotalprice = value3;
-            txamount = int.Parse(value4);
+            JObject loginresultresult = ParseResult(message, www.error);
+            if (loginresultresult["code"].ToString() == "200")
+            {
+                string value2 = ((JObject)loginresultresult["data"])["price"].ToString();
+                string value3 = ((JObject)loginresultresult["data"])["totalprice"].ToString();
+                string value4 = ((JObject)loginresultresult["data"])["txamount"].ToString();
+                horseracelampreward = Convert.ToSingle(value2);
+                thetotalprice = value3;
+                txamount = int.Parse(value4);
+            }
             www.Dispose();
         }
         gameManager.Updatereward();
@@ -1207,10 +1224,12 @@ public class GetToken : MonoBehaviour
         {
             string message = www.text;
             Debug.Log(message);
-            JObject loginresultresult = (JObject)JsonConvert.DeserializeObject(message);
-
-            string value3 = ((JObject)loginresultresult["data"])["totalprice"].ToString();
-            turntablereward = Convert.ToSingle(value3);
+            JObject loginresultresult = ParseResult(message, www.error);
+            if (loginresultresult["code"].ToString() == "200")
+            {
+                string value3 = ((JObject)loginresultresult["data"])["totalprice"].ToString();
+                turntablereward = Convert.ToSingle(value3);
+            }
             www.Dispose();
         }
 

@@ -308,6 +308,18 @@ public class GameTests
         Assert.Empty(QuizServer.users.Where(u => u.phone == "13800000000"));
     }
 
+    //断网时每个登录都关掉加载、回到可再登录的界面
+    [Fact]
+    public void LoginsOfflineCloseTheLoader()
+    {
+        Register();
+        Input("GetToken theURL http://127.0.0.1:1", "GetToken Login", "GetToken CallbackWxLogin wechat-code",
+            "GetToken CallbackVisitorsLogin 02:00:00:00:00:00,android1", "GetToken LoginToAndroidid", "GetToken Register");
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.Equal(log.ToString().Split("【加载中】").Length, log.ToString().Split("【加载结束】").Length);
+        Assert.Contains("【登录失败】回到登录界面", log.ToString());
+    }
+
     [Fact]
     public void WrongPasswordIsRefused()
     {

@@ -53,6 +53,11 @@ namespace UnityEngine
             get { return request.Result.downloadHandler.text; }
         }
 
+        public string error
+        {
+            get { return request.Result.error; }
+        }
+
         public Texture2D texture
         {
             get { return new Texture2D(request.Result.downloadHandler.data); }
