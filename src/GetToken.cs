@@ -412,7 +412,7 @@ public class GetToken : MonoBehaviour
                 gameManager.RegisterSuccess();
                 gameManager.CloseLoad();
                 PlayerPrefs.SetString("userphone", account);
-                PlayerPrefs.SetString("password", password);
+                PlayerPrefs.SetString("password", Encryption(password + "SALT_PLACEHOLDER"));//只存加盐的MD5，不存明文
             }
             else
             {
@@ -481,20 +481,23 @@ public class GetToken : MonoBehaviour
         nonce = Guid.NewGuid().ToString();
         string userTimespan = timespan + account + "SALT_PLACEHOLDER";//timespan+账号+盐
 
-        password = password + "SALT_PLACEHOLDER";
-        /*****MD5加密*****/
-        MD5 md5Hasha = MD5.Create();
-        byte[] bsa = Encoding.UTF8.GetBytes(password);
-        byte[] hsa = md5Hasha.ComputeHash(bsa);
-        StringBuilder stba = new StringBuilder();
-
-        foreach (byte b in hsa)
+        if (password != PlayerPrefs.GetString("password", ""))//存下的已是加盐的MD5，不再加密
         {
-            stba.Append(b.ToString("X2"));
-        }
-        /******************/
+            password = password + "SALT_PLACEHOLDER";
+            /*****MD5加密*****/
+            MD5 md5Hasha = MD5.Create();
+            byte[] bsa = Encoding.UTF8.GetBytes(password);
+            byte[] hsa = md5Hasha.ComputeHash(bsa);
+            StringBuilder stba = new StringBuilder();
 
-        password = stba.ToString();
+            foreach (byte b in hsa)
+            {
+                stba.Append(b.ToString("X2"));
+            }
+            /******************/
+
+            password = stba.ToString();
+        }
 
         /*****MD5加密*****/
         MD5 md5Hash = MD5.Create();
@@ -554,7 +557,7 @@ public class GetToken : MonoBehaviour
                 gameManager.CloseLoad();
 
                 PlayerPrefs.SetString("userphone", setaccount);
-                PlayerPrefs.SetString("password", setpassword);
+                PlayerPrefs.SetString("password", password);
 
                 StartCoroutine(OnGetAnswer(getAnswer));
                 StartCoroutine(OnGetUserbasic(getUserbasic));
@@ -566,6 +569,7 @@ public class GetToken : MonoBehaviour
             }
             else
             {
+                password = setpassword;//失败后再登录时不把MD5再加密一次
                 gameManager.message = value1;
                 gameManager.LoginRegisterError();
                 gameManager.CloseLoad();

@@ -98,7 +98,7 @@ public class GameTests
         Assert.Contains("【注册成功】", log.ToString());
         Assert.Equal("p@example.com", QuizServer.users.Single(u => u.phone == phone).email);
         Assert.Equal(phone, PlayerPrefs.GetString("userphone", ""));
-        Assert.Equal("12345678", PlayerPrefs.GetString("password", ""));
+        Assert.NotEqual("12345678", PlayerPrefs.GetString("password", "12345678"));
     }
 
     [Fact]
@@ -108,6 +108,7 @@ public class GameTests
         Input("GetToken Login");
 
         Assert.Equal(phone, Me.phone);
+        Assert.NotEqual("12345678", PlayerPrefs.GetString("password", "12345678"));
         Assert.Equal("1", gettoken.thelevel);
         Assert.Equal(30, gettoken.txamount);
         Assert.Contains("【题目1】" + gettoken.theanswer[0], log.ToString());
@@ -308,16 +309,20 @@ public class GameTests
         Assert.Empty(QuizServer.users.Where(u => u.phone == "13800000000"));
     }
 
-    //断网时每个登录都关掉加载、回到可再登录的界面
+    //断网时每个登录都关掉加载、回到可再登录的界面；联网后不用重输密码（账号在别的手机上注册，这里没有存档）
     [Fact]
-    public void LoginsOfflineCloseTheLoader()
+    public void LoginsOfflineCloseTheLoaderAndCanBeRetried()
     {
         Register();
+        PlayerPrefs.DeleteAll();
         Input("GetToken theURL http://127.0.0.1:1", "GetToken Login", "GetToken CallbackWxLogin wechat-code",
             "GetToken CallbackVisitorsLogin 02:00:00:00:00:00,android1", "GetToken LoginToAndroidid", "GetToken Register");
         Assert.DoesNotContain("Exception", log.ToString());
         Assert.Equal(log.ToString().Split("【加载中】").Length, log.ToString().Split("【加载结束】").Length);
         Assert.Contains("【登录失败】回到登录界面", log.ToString());
+
+        Input("GetToken theURL " + url, "GetToken Login");
+        Assert.NotEmpty(gettoken.token);
     }
 
     [Fact]
