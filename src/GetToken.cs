@@ -969,24 +969,24 @@ public class GetToken : MonoBehaviour
         {
             string result = request.downloadHandler.text;
             Debug.Log("累计任务列表" + result);
-            JObject getAnswerresults = (JObject)JsonConvert.DeserializeObject(result);
-            string value = getAnswerresults["code"].ToString();
-            string value1 = getAnswerresults["message"].ToString();
+            JObject accutaskresults = (JObject)JsonConvert.DeserializeObject(result);
+            string value = accutaskresults["code"].ToString();
+            string value1 = accutaskresults["message"].ToString();
             code = int.Parse(value);
             if (code == 200)
             {
-                JArray getAnswerJsonArray = JArray.Parse((getAnswerresults["data"])["mlist"].ToString());
-                for (int i = 0; i < getAnswerJsonArray.Count; i++)
+                JArray accutaskJsonArray = JArray.Parse((accutaskresults["data"])["mlist"].ToString());
+                for (int i = 0; i < accutaskJsonArray.Count; i++)
                 {
-                    JObject getAnswerJsonArray1 = JObject.Parse(getAnswerJsonArray[i].ToString());
+                    JObject accutaskJsonArray1 = JObject.Parse(accutaskJsonArray[i].ToString());
 
-                    tid[i] = int.Parse(getAnswerJsonArray1["tid"].ToString());
-                    taskamount[i] = int.Parse(getAnswerJsonArray1["amount"].ToString());
-                    taskorderid[i] = getAnswerJsonArray1["orderid"].ToString();
-                    taskisfinnish[i] = bool.Parse(getAnswerJsonArray1["isfinnish"].ToString());
-                    taskispull[i] = bool.Parse(getAnswerJsonArray1["ispull"].ToString());
-                    taskcachecode[i] = getAnswerJsonArray1["cachecode"].ToString();
-                    taskprice[i] = float.Parse(getAnswerJsonArray1["price"].ToString());
+                    tid[i] = int.Parse(accutaskJsonArray1["tid"].ToString());
+                    taskamount[i] = int.Parse(accutaskJsonArray1["amount"].ToString());
+                    taskorderid[i] = accutaskJsonArray1["orderid"].ToString();
+                    taskisfinnish[i] = bool.Parse(accutaskJsonArray1["isfinnish"].ToString());
+                    taskispull[i] = bool.Parse(accutaskJsonArray1["ispull"].ToString());
+                    taskcachecode[i] = accutaskJsonArray1["cachecode"].ToString();
+                    taskprice[i] = float.Parse(accutaskJsonArray1["price"].ToString());
 
                 }
             }
@@ -1033,19 +1033,19 @@ public class GetToken : MonoBehaviour
         {
             string result = request.downloadHandler.text;
             Debug.Log("今日排行榜" + result);
-            JObject getAnswerresults = (JObject)JsonConvert.DeserializeObject(result);
-            string value = getAnswerresults["code"].ToString();
-            string value1 = getAnswerresults["message"].ToString();
+            JObject ranklistresults = (JObject)JsonConvert.DeserializeObject(result);
+            string value = ranklistresults["code"].ToString();
+            string value1 = ranklistresults["message"].ToString();
             code = int.Parse(value);
             if (code == 200)
             {
-                rankdaily= (getAnswerresults["data"])["rank"].ToString();
-                JArray getAnswerJsonArray = JArray.Parse((getAnswerresults["data"])["mlist"].ToString());
-                for (int i = 0; i < getAnswerJsonArray.Count; i++)
+                rankdaily= (ranklistresults["data"])["rank"].ToString();
+                JArray ranklistJsonArray = JArray.Parse((ranklistresults["data"])["mlist"].ToString());
+                for (int i = 0; i < ranklistJsonArray.Count; i++)
                 {
-                    JObject getAnswerJsonArray1 = JObject.Parse(getAnswerJsonArray[i].ToString());
-                    ranklistnametoday[i]=getAnswerJsonArray1["username"].ToString();
-                    ranklistamounttoday[i] = (getAnswerJsonArray1["amount"].ToString());
+                    JObject ranklistJsonArray1 = JObject.Parse(ranklistJsonArray[i].ToString());
+                    ranklistnametoday[i]=ranklistJsonArray1["username"].ToString();
+                    ranklistamounttoday[i] = (ranklistJsonArray1["amount"].ToString());
                 }
             }
             else
@@ -1084,19 +1084,19 @@ public class GetToken : MonoBehaviour
         {
             string result = request.downloadHandler.text;
             Debug.Log("累计排行榜" + result);
-            JObject getAnswerresults = (JObject)JsonConvert.DeserializeObject(result);
-            string value = getAnswerresults["code"].ToString();
-            string value1 = getAnswerresults["message"].ToString();
+            JObject ranklistresults = (JObject)JsonConvert.DeserializeObject(result);
+            string value = ranklistresults["code"].ToString();
+            string value1 = ranklistresults["message"].ToString();
             code = int.Parse(value);
             if (code == 200)
             {
-                rankall = (getAnswerresults["data"])["rank"].ToString();
-                JArray getAnswerJsonArray = JArray.Parse((getAnswerresults["data"])["mlist"].ToString());
-                for (int i = 0; i < getAnswerJsonArray.Count; i++)
+                rankall = (ranklistresults["data"])["rank"].ToString();
+                JArray ranklistJsonArray = JArray.Parse((ranklistresults["data"])["mlist"].ToString());
+                for (int i = 0; i < ranklistJsonArray.Count; i++)
                 {
-                    JObject getAnswerJsonArray1 = JObject.Parse(getAnswerJsonArray[i].ToString());
-                    ranklistnameall[i] = getAnswerJsonArray1["username"].ToString();
-                    ranklistamountall[i] = (getAnswerJsonArray1["amount"].ToString());
+                    JObject ranklistJsonArray1 = JObject.Parse(ranklistJsonArray[i].ToString());
+                    ranklistnameall[i] = ranklistJsonArray1["username"].ToString();
+                    ranklistamountall[i] = (ranklistJsonArray1["amount"].ToString());
                 }
             }
             else
@@ -1133,17 +1133,17 @@ public class GetToken : MonoBehaviour
         {
             string result = request.downloadHandler.text;
             Debug.Log("九宫格转盘" + result);
-            JObject getAnswerresults = (JObject)JsonConvert.DeserializeObject(result);
-            string value = getAnswerresults["code"].ToString();
-            string value1 = getAnswerresults["message"].ToString();
+            JObject speeddialresults = (JObject)JsonConvert.DeserializeObject(result);
+            string value = speeddialresults["code"].ToString();
+            string value1 = speeddialresults["message"].ToString();
             code = int.Parse(value);
             if (code == 200)
             {
-                JArray getAnswerJsonArray = JArray.Parse((getAnswerresults["data"])["mlist"].ToString());
-                for (int i = 0; i < getAnswerJsonArray.Count; i++)
+                JArray speeddialJsonArray = JArray.Parse((speeddialresults["data"])["mlist"].ToString());
+                for (int i = 0; i < speeddialJsonArray.Count; i++)
                 {
-                    JObject getAnswerJsonArray1 = JObject.Parse(getAnswerJsonArray[i].ToString());
-                    rewardprice[i] = getAnswerJsonArray1["price"].ToString();
+                    JObject speeddialJsonArray1 = JObject.Parse(speeddialJsonArray[i].ToString());
+                    rewardprice[i] = speeddialJsonArray1["price"].ToString();
                 }
             }
         }
@@ -1176,12 +1176,12 @@ public class GetToken : MonoBehaviour
         {
             string message = www.text;
             Debug.Log("九宫格抽奖" + message);
-            JObject loginresultresult = ParseResult(message, www.error);
-            if (loginresultresult["code"].ToString() == "200")
+            JObject speeddialresults = ParseResult(message, www.error);
+            if (speeddialresults["code"].ToString() == "200")
             {
-                string value2 = ((JObject)loginresultresult["data"])["price"].ToString();
-                string value3 = ((JObject)loginresultresult["data"])["totalprice"].ToString();
-                string value4 = ((JObject)loginresultresult["data"])["txamount"].ToString();
+                string value2 = ((JObject)speeddialresults["data"])["price"].ToString();
+                string value3 = ((JObject)speeddialresults["data"])["totalprice"].ToString();
+                string value4 = ((JObject)speeddialresults["data"])["txamount"].ToString();
                 horseracelampreward = Convert.ToSingle(value2);
                 thetotalprice = value3;
                 txamount = int.Parse(value4);
@@ -1228,10 +1228,10 @@ public class GetToken : MonoBehaviour
         {
             string message = www.text;
             Debug.Log(message);
-            JObject loginresultresult = ParseResult(message, www.error);
-            if (loginresultresult["code"].ToString() == "200")
+            JObject dialresults = ParseResult(message, www.error);
+            if (dialresults["code"].ToString() == "200")
             {
-                string value3 = ((JObject)loginresultresult["data"])["totalprice"].ToString();
+                string value3 = ((JObject)dialresults["data"])["totalprice"].ToString();
                 turntablereward = Convert.ToSingle(value3);
             }
             www.Dispose();
@@ -1287,16 +1287,16 @@ public class GetToken : MonoBehaviour
         {
             string result = request.downloadHandler.text;
             Debug.Log("提交问题" + result);
-            JObject registerResults = (JObject)JsonConvert.DeserializeObject(result);
-            string value = registerResults["code"].ToString();
-            string value1 = registerResults["message"].ToString();
+            JObject questionresults = (JObject)JsonConvert.DeserializeObject(result);
+            string value = questionresults["code"].ToString();
+            string value1 = questionresults["message"].ToString();
             code = int.Parse(value);
             if (code == 200)
             {
-                thetotalprice = ((JObject)registerResults["data"])["totalprice"].ToString();
-                answerorderid = ((JObject)registerResults["data"])["orderid"].ToString();
-                thelevel = ((JObject)registerResults["data"])["lv"].ToString();
-                logdays= int.Parse(((JObject)registerResults["data"])["logdays"].ToString());
+                thetotalprice = ((JObject)questionresults["data"])["totalprice"].ToString();
+                answerorderid = ((JObject)questionresults["data"])["orderid"].ToString();
+                thelevel = ((JObject)questionresults["data"])["lv"].ToString();
+                logdays= int.Parse(((JObject)questionresults["data"])["logdays"].ToString());
                 gameManager.UpdateLevel();
             }
             else
@@ -1364,14 +1364,14 @@ public class GetToken : MonoBehaviour
         {
             string result = request.downloadHandler.text;
             Debug.Log("看广告领奖" + result);
-            JObject registerResults = (JObject)JsonConvert.DeserializeObject(result);
-            string value = registerResults["code"].ToString();
-            string value1 = registerResults["message"].ToString();
+            JObject taskresults = (JObject)JsonConvert.DeserializeObject(result);
+            string value = taskresults["code"].ToString();
+            string value1 = taskresults["message"].ToString();
             code = int.Parse(value);
 
             if (code == 200)
             {
-                thetotalprice = ((JObject)registerResults["data"])["totalprice"].ToString();
+                thetotalprice = ((JObject)taskresults["data"])["totalprice"].ToString();
               
                 Debug.Log("领取任务成功");
                 OnGetlisttasklibraryByaccu();
@@ -1493,14 +1493,14 @@ public class GetToken : MonoBehaviour
         {
             string result = request.downloadHandler.text;
             Debug.Log("气泡红包" + result);
-            JObject registerResults = (JObject)JsonConvert.DeserializeObject(result);
-            string value = registerResults["code"].ToString();
-            string value1 = registerResults["message"].ToString();
+            JObject qipaoresults = (JObject)JsonConvert.DeserializeObject(result);
+            string value = qipaoresults["code"].ToString();
+            string value1 = qipaoresults["message"].ToString();
             code = int.Parse(value);
 
             if (code == 200)
             {
-                qipaoprice= float.Parse(((JObject)registerResults["data"])["price"].ToString());
+                qipaoprice= float.Parse(((JObject)qipaoresults["data"])["price"].ToString());
                 gameManager.GetRedPaper();
             }
             else
@@ -1549,9 +1549,9 @@ public class GetToken : MonoBehaviour
         {
             string result = request.downloadHandler.text;
             Debug.Log("提现" + result);
-            JObject registerResults = (JObject)JsonConvert.DeserializeObject(result);
-            string value = registerResults["code"].ToString();
-            string value1 = registerResults["message"].ToString();
+            JObject tixianresults = (JObject)JsonConvert.DeserializeObject(result);
+            string value = tixianresults["code"].ToString();
+            string value1 = tixianresults["message"].ToString();
             code = int.Parse(value);
 
             if (code == 200)
@@ -1598,9 +1598,9 @@ public class GetToken : MonoBehaviour
         {
             string result = request.downloadHandler.text;
             Debug.Log("连对复活" + result);
-            JObject registerResults = (JObject)JsonConvert.DeserializeObject(result);
-            string value = registerResults["code"].ToString();
-            string value1 = registerResults["message"].ToString();
+            JObject fuhuoresults = (JObject)JsonConvert.DeserializeObject(result);
+            string value = fuhuoresults["code"].ToString();
+            string value1 = fuhuoresults["message"].ToString();
             code = int.Parse(value);
 
             if (code == 200)
@@ -1644,14 +1644,14 @@ public class GetToken : MonoBehaviour
         {
             string result = request.downloadHandler.text;
             Debug.Log("获取用户是否成年" + result);
-            JObject getAnswerresults = (JObject)JsonConvert.DeserializeObject(result);
-            string value = getAnswerresults["code"].ToString();
-            string value1 = getAnswerresults["message"].ToString();
+            JObject antiobsessionresults = (JObject)JsonConvert.DeserializeObject(result);
+            string value = antiobsessionresults["code"].ToString();
+            string value1 = antiobsessionresults["message"].ToString();
             code = int.Parse(value);
             if (code == 200)
             {
-                isadult = bool.Parse(((JObject)getAnswerresults["data"])["isadult"].ToString());
-                iscertification = bool.Parse(((JObject)getAnswerresults["data"])["iscertification"].ToString());
+                isadult = bool.Parse(((JObject)antiobsessionresults["data"])["isadult"].ToString());
+                iscertification = bool.Parse(((JObject)antiobsessionresults["data"])["iscertification"].ToString());
                 if(isadult)
                 {
                     gameManager.CloseLoad();
@@ -1757,9 +1757,9 @@ public class GetToken : MonoBehaviour
         {
             string result = request.downloadHandler.text;
             Debug.Log("实名成功" + result);
-            JObject registerResults = (JObject)JsonConvert.DeserializeObject(result);
-            string value = registerResults["code"].ToString();
-            string value1 = registerResults["message"].ToString();
+            JObject antiobsessionresults = (JObject)JsonConvert.DeserializeObject(result);
+            string value = antiobsessionresults["code"].ToString();
+            string value1 = antiobsessionresults["message"].ToString();
             code = int.Parse(value);
 
             if (code == 200)
