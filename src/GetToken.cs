@@ -785,8 +785,7 @@ public class GetToken : MonoBehaviour
                         JObject getAnswerJsonArray3 = JObject.Parse(getAnswerJsonArray2[j].ToString());
                         choose[i * 2 + j] = getAnswerJsonArray3["answer"].ToString();
                         choosecontent[i * 2 + j] = getAnswerJsonArray3["content"].ToString();//ABCD选项
-                        string thecache = getAnswerJsonArray3["cachecode"].ToString();
-                        thecachecode[i * 2 + j] = thecache;
+                        thecachecode[i * 2 + j] = getAnswerJsonArray3["cachecode"].ToString();
                         
 
                     }
@@ -922,8 +921,7 @@ public class GetToken : MonoBehaviour
                 for (int i = 0; i < getListTaskLibraryJsonArray.Count; i++)
                 {
                     JObject getListTaskLibraryJsonArray1 = JObject.Parse(getListTaskLibraryJsonArray[i].ToString());
-                    string isfinnish = getListTaskLibraryJsonArray1["isfinnish"].ToString();
-                    todayIsPull[ispull] = isfinnish;
+                    todayIsPull[ispull] = getListTaskLibraryJsonArray1["isfinnish"].ToString();
                     ispull++;
                 }
             }
@@ -1179,12 +1177,9 @@ public class GetToken : MonoBehaviour
             JObject speeddialresults = ParseResult(message, www.error);
             if (speeddialresults["code"].ToString() == "200")
             {
-                string value2 = ((JObject)speeddialresults["data"])["price"].ToString();
-                string value3 = ((JObject)speeddialresults["data"])["totalprice"].ToString();
-                string value4 = ((JObject)speeddialresults["data"])["txamount"].ToString();
-                horseracelampreward = Convert.ToSingle(value2);
-                thetotalprice = value3;
-                txamount = int.Parse(value4);
+                horseracelampreward = Convert.ToSingle(((JObject)speeddialresults["data"])["price"].ToString());
+                thetotalprice = ((JObject)speeddialresults["data"])["totalprice"].ToString();
+                txamount = int.Parse(((JObject)speeddialresults["data"])["txamount"].ToString());
             }
             www.Dispose();
         }
@@ -1231,8 +1226,7 @@ public class GetToken : MonoBehaviour
             JObject dialresults = ParseResult(message, www.error);
             if (dialresults["code"].ToString() == "200")
             {
-                string value3 = ((JObject)dialresults["data"])["totalprice"].ToString();
-                turntablereward = Convert.ToSingle(value3);
+                turntablereward = Convert.ToSingle(((JObject)dialresults["data"])["totalprice"].ToString());
             }
             www.Dispose();
         }
