@@ -272,7 +272,7 @@ public class GetToken : MonoBehaviour
     IEnumerator LoginToAndroidID(string url)
     {
         gameManager.OpenLoad();
-        this.timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
+        this.timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
         nonce = Guid.NewGuid().ToString();
         GetDictionaryString(new string[] { "androidid" }, new string[] { androidid });
 
@@ -379,7 +379,7 @@ public class GetToken : MonoBehaviour
     }
     IEnumerator Register(string url)
     {
-        this.timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
+        this.timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
         nonce = Guid.NewGuid().ToString();
         GetDictionaryString(new string[] { "userphone", "password", "affirmpassword", "email" }, new string[] { account, password, passwordagain, email });
 
@@ -477,7 +477,7 @@ public class GetToken : MonoBehaviour
     {
         string setaccount = account;
         string setpassword = password;
-        this.timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
+        this.timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
         nonce = Guid.NewGuid().ToString();
         string userTimespan = timespan + account + "SALT_PLACEHOLDER";//timespan+账号+盐
 
@@ -603,7 +603,7 @@ public class GetToken : MonoBehaviour
     {
         gameManager.OpenLoad();
         Debug.Log("发送登录请求");
-        string timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
+        string timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
         string nonce = Guid.NewGuid().ToString();
         openid = "";
         GetDictionaryString(new string[] { "code", "yxtype" }, new string[] { wxlogincode, 5.ToString() });
@@ -672,7 +672,7 @@ public class GetToken : MonoBehaviour
     IEnumerator VisitorLogin(string url)
     {
         gameManager.OpenLoad();
-        this.timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
+        this.timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
         nonce = Guid.NewGuid().ToString();
         GetDictionaryString(new string[] { "mac","androidid"}, new string[] { mac, androidid });
         sign = publickey + timespan + nonce + parameter + privatekey;
@@ -737,7 +737,7 @@ public class GetToken : MonoBehaviour
     IEnumerator OnGetAnswer(string url)
     {
         currentanswer = 0;//当前题目id
-        string timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
+        string timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
         string nonce = Guid.NewGuid().ToString();
 
         GetDictionaryString(new string[] { "pageSize" }, new string[] { 100.ToString() });
@@ -806,7 +806,7 @@ public class GetToken : MonoBehaviour
     #region 获取用户信息
     IEnumerator OnGetUserbasic(string url)
     {
-        this.timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
+        this.timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
         nonce = Guid.NewGuid().ToString();
 
         string sign = publickey + timespan + nonce + privatekey;
@@ -886,7 +886,7 @@ public class GetToken : MonoBehaviour
     IEnumerator OnGetListTaskLibraryBytoday(string url)
     {
       
-        this.timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
+        this.timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
         nonce = Guid.NewGuid().ToString();
 
         string sign = publickey + timespan + nonce + privatekey;
@@ -941,7 +941,7 @@ public class GetToken : MonoBehaviour
     }
     IEnumerator OnGetlisttasklibraryByaccu(string url)
     {
-        this.timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
+        this.timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
         nonce = Guid.NewGuid().ToString();
 
         GetDictionaryString(new string[] { "pageSize" }, new string[] { 10.ToString() });
@@ -1007,7 +1007,7 @@ public class GetToken : MonoBehaviour
     IEnumerator GetlistRanklistDaily(string url)
     {
 
-        this.timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
+        this.timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
         nonce = Guid.NewGuid().ToString();
         GetDictionaryString(new string[] { "currentPage","pageSize","ptype" }, new string[] {"1", "10", "1" });
         string sign = publickey + timespan + nonce + parameter + privatekey;
@@ -1057,7 +1057,7 @@ public class GetToken : MonoBehaviour
     IEnumerator GetlistRanklistAll(string url)
     {
 
-        this.timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
+        this.timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
         nonce = Guid.NewGuid().ToString();
 
         GetDictionaryString(new string[] { "currentPage", "pageSize", "ptype" }, new string[] { "1", "10", "2" });
@@ -1109,7 +1109,7 @@ public class GetToken : MonoBehaviour
     #region 请求光圈跑马灯数据really
     IEnumerator GetlistSpeedDial(string url)
     {
-        this.timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
+        this.timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
         nonce = Guid.NewGuid().ToString();
         string sign = publickey + timespan + nonce + privatekey;
         sign = Encryption(sign);
@@ -1155,7 +1155,7 @@ public class GetToken : MonoBehaviour
     }
     IEnumerator GetSpeedDial(string url)
     {
-        this.timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
+        this.timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
         nonce = Guid.NewGuid().ToString();
         string sign = publickey + timespan + nonce + privatekey;
         sign = Encryption(sign);//32位大写
@@ -1192,7 +1192,7 @@ public class GetToken : MonoBehaviour
     }
     IEnumerator GetDial(string url)
     {
-        this.timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
+        this.timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
         nonce = Guid.NewGuid().ToString();
         string sign = publickey + timespan + nonce + privatekey;
 
@@ -1252,7 +1252,7 @@ public class GetToken : MonoBehaviour
     IEnumerator AddpullYxquestion(string url)
     {
 
-        this.timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
+        this.timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
         nonce = Guid.NewGuid().ToString();
         GetDictionaryString(new string[] { "sappid", "ptype", "cachecode" }, new string[] { sappid[currentanswer], ptype[currentanswer].ToString(), thecache });
         string sign = publickey + timespan + nonce + this.parameter + privatekey;
@@ -1329,7 +1329,7 @@ public class GetToken : MonoBehaviour
     }
     IEnumerator AddpullTasklibrary(string url)
     {
-        this.timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
+        this.timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
         nonce = Guid.NewGuid().ToString();
         GetDictionaryString(new string[] { "cachecode", "ptype" }, new string[] { taskcachecodetoday, taskptypetoday.ToString() });
         string sign = publickey + timespan + nonce + this.parameter + privatekey;
@@ -1409,7 +1409,7 @@ public class GetToken : MonoBehaviour
     }
     IEnumerator KTGuangGao(string url)
     {
-        string timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
+        string timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
         string nonce = Guid.NewGuid().ToString();
         GetDictionaryString(new string[] { "orderid" }, new string[] { answerorderid });
         sign = publickey + timespan + nonce + this.parameter + privatekey;
@@ -1460,7 +1460,7 @@ public class GetToken : MonoBehaviour
     }
     IEnumerator KTQiPao(string url)
     {
-        string timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
+        string timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
         string nonce = Guid.NewGuid().ToString();
         sign = publickey + timespan + nonce + privatekey;
         sign = Encryption(sign);
@@ -1515,7 +1515,7 @@ public class GetToken : MonoBehaviour
     {
         Debug.Log("进入提现");
         payprice = 0.3f;
-        string timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
+        string timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
         string nonce = Guid.NewGuid().ToString();
         GetDictionaryString(new string[] { "price" }, new string[] { payprice.ToString(CultureInfo.InvariantCulture) });
         sign = publickey + timespan + nonce + this.parameter + privatekey;
@@ -1565,7 +1565,7 @@ public class GetToken : MonoBehaviour
     IEnumerator FuHuoLianDui(string url)
     {
         
-        string timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
+        string timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
         string nonce = Guid.NewGuid().ToString();
         sign = publickey + timespan + nonce + privatekey;
         sign = Encryption(sign);
@@ -1615,7 +1615,7 @@ public class GetToken : MonoBehaviour
     #region 获取是否成年
     IEnumerator GetModelAntiobsession(string url)
     {
-        this.timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
+        this.timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
         nonce = Guid.NewGuid().ToString();
 
         GetDictionaryString(new string[] { "ptype" }, new string[] { 5.ToString() });
@@ -1721,7 +1721,7 @@ public class GetToken : MonoBehaviour
     }
     IEnumerator EditAntiobsession(string url,string device)
     {
-        string timespan = ((long)(DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / 10000000L).ToString();
+        string timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
         string nonce = Guid.NewGuid().ToString();
 
         GetDictionaryString(new string[] { "ptype", "isadult", "iscertification", "device" }, new string[] { 5.ToString(), "true", "true", device});
