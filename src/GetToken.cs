@@ -300,7 +300,7 @@ public class GetToken : MonoBehaviour
 
                 gameManager.LoginSuccess();
 
-                token = ((JObject)loginresultresult["data"])["token"].ToString();
+                token = loginresultresult["data"]["token"].ToString();
                 UnitySingleton<ADHTTP>.Instance.SetToken(token);
 
                 gameManager.CloseLoad();
@@ -552,7 +552,7 @@ public class GetToken : MonoBehaviour
             if (code == 200)
             {
                 gameManager.LoginSuccess();
-                token = ((JObject)loginresultresult["data"])["token"].ToString();
+                token = loginresultresult["data"]["token"].ToString();
                 UnitySingleton<ADHTTP>.Instance.SetToken(token);
                 gameManager.CloseLoad();
 
@@ -636,8 +636,8 @@ public class GetToken : MonoBehaviour
         if (code == 200)
         {
             iswx = true;
-            token = ((JObject)loginresultresult["data"])["token"].ToString();
-            openid= ((JObject)loginresultresult["data"])["openid"].ToString();
+            token = loginresultresult["data"]["token"].ToString();
+            openid= loginresultresult["data"]["openid"].ToString();
             UnitySingleton<ADHTTP>.Instance.SetToken(token);
 
             Debug.Log("openid:::"+openid);
@@ -707,7 +707,7 @@ public class GetToken : MonoBehaviour
             if (code == 200)
             {
                 Debug.Log("游客登录成功");
-                token = ((JObject)loginresultresult["data"])["token"].ToString();
+                token = loginresultresult["data"]["token"].ToString();
                 UnitySingleton<ADHTTP>.Instance.SetToken(token);
                 gameManager.CloseLoad();
                 gameManager.LoginSuccess();
@@ -835,24 +835,24 @@ public class GetToken : MonoBehaviour
             code = int.Parse(value);
             if (code == 200)
             {
-                theheadimg = ((JObject)getUserbasicresult["data"])["headimg"].ToString();
-                thenickname = ((JObject)getUserbasicresult["data"])["nickname"].ToString();
-                theappid = ((JObject)getUserbasicresult["data"])["appid"].ToString();
-                thelevel = ((JObject)getUserbasicresult["data"])["level"].ToString();
-                thecorrectamount = ((JObject)getUserbasicresult["data"])["correctamount"].ToString();
-                thedifferamount = ((JObject)getUserbasicresult["data"])["differamount"].ToString();
-                theseriesamount = ((JObject)getUserbasicresult["data"])["seriesamount"].ToString();
-                thetotalamount = ((JObject)getUserbasicresult["data"])["totalamount"].ToString();
-                thetotalprice = ((JObject)getUserbasicresult["data"])["totalprice"].ToString();
-                thetodaytrueamount= ((JObject)getUserbasicresult["data"])["todaytrueamount"].ToString();
-                thetodayamount = ((JObject)getUserbasicresult["data"])["todayamount"].ToString();
-                theaccuamount= ((JObject)getUserbasicresult["data"])["accuamount"].ToString();
-                txamount= int.Parse(((JObject)getUserbasicresult["data"])["txamount"].ToString());
-                lasttime = Convert.ToSingle(((JObject)getUserbasicresult["data"])["lasttime"].ToString());
-                danqianprice = int.Parse(((JObject)getUserbasicresult["data"])["danqianprice"].ToString());
-                isxinshou = bool.Parse(((JObject)getUserbasicresult["data"])["isxinshou"].ToString());
-                logdays= int.Parse(((JObject)getUserbasicresult["data"])["logdays"].ToString());
-                nextlvamount= int.Parse(((JObject)getUserbasicresult["data"])["nextamount"].ToString());
+                theheadimg = getUserbasicresult["data"]["headimg"].ToString();
+                thenickname = getUserbasicresult["data"]["nickname"].ToString();
+                theappid = getUserbasicresult["data"]["appid"].ToString();
+                thelevel = getUserbasicresult["data"]["level"].ToString();
+                thecorrectamount = getUserbasicresult["data"]["correctamount"].ToString();
+                thedifferamount = getUserbasicresult["data"]["differamount"].ToString();
+                theseriesamount = getUserbasicresult["data"]["seriesamount"].ToString();
+                thetotalamount = getUserbasicresult["data"]["totalamount"].ToString();
+                thetotalprice = getUserbasicresult["data"]["totalprice"].ToString();
+                thetodaytrueamount= getUserbasicresult["data"]["todaytrueamount"].ToString();
+                thetodayamount = getUserbasicresult["data"]["todayamount"].ToString();
+                theaccuamount= getUserbasicresult["data"]["accuamount"].ToString();
+                txamount= int.Parse(getUserbasicresult["data"]["txamount"].ToString());
+                lasttime = Convert.ToSingle(getUserbasicresult["data"]["lasttime"].ToString());
+                danqianprice = int.Parse(getUserbasicresult["data"]["danqianprice"].ToString());
+                isxinshou = bool.Parse(getUserbasicresult["data"]["isxinshou"].ToString());
+                logdays= int.Parse(getUserbasicresult["data"]["logdays"].ToString());
+                nextlvamount= int.Parse(getUserbasicresult["data"]["nextamount"].ToString());
 
                 gameManager.LoadInfor();
                 gameManager.JudgeWithdrawal();
@@ -1177,9 +1177,9 @@ public class GetToken : MonoBehaviour
             JObject speeddialresults = ParseResult(message, www.error);
             if (speeddialresults["code"].ToString() == "200")
             {
-                horseracelampreward = Convert.ToSingle(((JObject)speeddialresults["data"])["price"].ToString());
-                thetotalprice = ((JObject)speeddialresults["data"])["totalprice"].ToString();
-                txamount = int.Parse(((JObject)speeddialresults["data"])["txamount"].ToString());
+                horseracelampreward = Convert.ToSingle(speeddialresults["data"]["price"].ToString());
+                thetotalprice = speeddialresults["data"]["totalprice"].ToString();
+                txamount = int.Parse(speeddialresults["data"]["txamount"].ToString());
             }
             www.Dispose();
         }
@@ -1226,7 +1226,7 @@ public class GetToken : MonoBehaviour
             JObject dialresults = ParseResult(message, www.error);
             if (dialresults["code"].ToString() == "200")
             {
-                turntablereward = Convert.ToSingle(((JObject)dialresults["data"])["totalprice"].ToString());
+                turntablereward = Convert.ToSingle(dialresults["data"]["totalprice"].ToString());
             }
             www.Dispose();
         }
@@ -1287,10 +1287,10 @@ public class GetToken : MonoBehaviour
             code = int.Parse(value);
             if (code == 200)
             {
-                thetotalprice = ((JObject)questionresults["data"])["totalprice"].ToString();
-                answerorderid = ((JObject)questionresults["data"])["orderid"].ToString();
-                thelevel = ((JObject)questionresults["data"])["lv"].ToString();
-                logdays= int.Parse(((JObject)questionresults["data"])["logdays"].ToString());
+                thetotalprice = questionresults["data"]["totalprice"].ToString();
+                answerorderid = questionresults["data"]["orderid"].ToString();
+                thelevel = questionresults["data"]["lv"].ToString();
+                logdays= int.Parse(questionresults["data"]["logdays"].ToString());
                 gameManager.UpdateLevel();
             }
             else
@@ -1365,7 +1365,7 @@ public class GetToken : MonoBehaviour
 
             if (code == 200)
             {
-                thetotalprice = ((JObject)taskresults["data"])["totalprice"].ToString();
+                thetotalprice = taskresults["data"]["totalprice"].ToString();
               
                 Debug.Log("领取任务成功");
                 OnGetlisttasklibraryByaccu();
@@ -1447,7 +1447,7 @@ public class GetToken : MonoBehaviour
             if (code == 200)
             {
                 Debug.Log("领取成功");
-                float getprice = float.Parse(((JObject)guanggaoresults["data"])["price"].ToString());
+                float getprice = float.Parse(guanggaoresults["data"]["price"].ToString());
                 gameManager.ContinueBackAnswer(getprice);
             }
 
@@ -1494,7 +1494,7 @@ public class GetToken : MonoBehaviour
 
             if (code == 200)
             {
-                qipaoprice= float.Parse(((JObject)qipaoresults["data"])["price"].ToString());
+                qipaoprice= float.Parse(qipaoresults["data"]["price"].ToString());
                 gameManager.GetRedPaper();
             }
             else
@@ -1644,8 +1644,8 @@ public class GetToken : MonoBehaviour
             code = int.Parse(value);
             if (code == 200)
             {
-                isadult = bool.Parse(((JObject)antiobsessionresults["data"])["isadult"].ToString());
-                iscertification = bool.Parse(((JObject)antiobsessionresults["data"])["iscertification"].ToString());
+                isadult = bool.Parse(antiobsessionresults["data"]["isadult"].ToString());
+                iscertification = bool.Parse(antiobsessionresults["data"]["iscertification"].ToString());
                 if(isadult)
                 {
                     gameManager.CloseLoad();
