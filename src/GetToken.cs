@@ -1106,7 +1106,7 @@ public class GetToken : MonoBehaviour
 
     }
     #endregion
-    #region 请求光圈跑马灯数据really
+    #region 请求光圈跑马灯数据
     IEnumerator GetlistSpeedDial(string url)
     {
         this.timespan = ((DateTime.Now.ToUniversalTime().Ticks - new DateTime(1970, 1, 1, 0, 0, 0).Ticks) / TimeSpan.TicksPerSecond).ToString();
