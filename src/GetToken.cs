@@ -630,7 +630,7 @@ public class GetToken : MonoBehaviour
         string message = request.downloadHandler.text;
         Debug.Log("微信登录" + message);
         JObject loginresultresult = ParseResult(message, request.error);
-        code = int.Parse((loginresultresult["code"]).ToString());
+        code = int.Parse(loginresultresult["code"].ToString());
         string codemessage = loginresultresult["message"].ToString();
        
         if (code == 200)
@@ -770,7 +770,7 @@ public class GetToken : MonoBehaviour
             if (code == 200)
             {
                 gameManager.GetHttpOK();
-                JArray getAnswerJsonArray = JArray.Parse((getAnswerresults["data"])["mlist"].ToString());
+                JArray getAnswerJsonArray = JArray.Parse(getAnswerresults["data"]["mlist"].ToString());
                 for (int i = 0; i < getAnswerJsonArray.Count; i++)
                 {
                     JObject getAnswerJsonArray1 = JObject.Parse(getAnswerJsonArray[i].ToString());
@@ -916,7 +916,7 @@ public class GetToken : MonoBehaviour
             code = int.Parse(value);
             if (code == 200)
             {
-                JArray getListTaskLibraryJsonArray = JArray.Parse((getListTaskLibraryresult["data"])["mlist"].ToString());
+                JArray getListTaskLibraryJsonArray = JArray.Parse(getListTaskLibraryresult["data"]["mlist"].ToString());
                 ispull = 0;
                 for (int i = 0; i < getListTaskLibraryJsonArray.Count; i++)
                 {
@@ -973,7 +973,7 @@ public class GetToken : MonoBehaviour
             code = int.Parse(value);
             if (code == 200)
             {
-                JArray accutaskJsonArray = JArray.Parse((accutaskresults["data"])["mlist"].ToString());
+                JArray accutaskJsonArray = JArray.Parse(accutaskresults["data"]["mlist"].ToString());
                 for (int i = 0; i < accutaskJsonArray.Count; i++)
                 {
                     JObject accutaskJsonArray1 = JObject.Parse(accutaskJsonArray[i].ToString());
@@ -1037,13 +1037,13 @@ public class GetToken : MonoBehaviour
             code = int.Parse(value);
             if (code == 200)
             {
-                rankdaily= (ranklistresults["data"])["rank"].ToString();
-                JArray ranklistJsonArray = JArray.Parse((ranklistresults["data"])["mlist"].ToString());
+                rankdaily= ranklistresults["data"]["rank"].ToString();
+                JArray ranklistJsonArray = JArray.Parse(ranklistresults["data"]["mlist"].ToString());
                 for (int i = 0; i < ranklistJsonArray.Count; i++)
                 {
                     JObject ranklistJsonArray1 = JObject.Parse(ranklistJsonArray[i].ToString());
                     ranklistnametoday[i]=ranklistJsonArray1["username"].ToString();
-                    ranklistamounttoday[i] = (ranklistJsonArray1["amount"].ToString());
+                    ranklistamounttoday[i] = ranklistJsonArray1["amount"].ToString();
                 }
             }
             else
@@ -1088,13 +1088,13 @@ public class GetToken : MonoBehaviour
             code = int.Parse(value);
             if (code == 200)
             {
-                rankall = (ranklistresults["data"])["rank"].ToString();
-                JArray ranklistJsonArray = JArray.Parse((ranklistresults["data"])["mlist"].ToString());
+                rankall = ranklistresults["data"]["rank"].ToString();
+                JArray ranklistJsonArray = JArray.Parse(ranklistresults["data"]["mlist"].ToString());
                 for (int i = 0; i < ranklistJsonArray.Count; i++)
                 {
                     JObject ranklistJsonArray1 = JObject.Parse(ranklistJsonArray[i].ToString());
                     ranklistnameall[i] = ranklistJsonArray1["username"].ToString();
-                    ranklistamountall[i] = (ranklistJsonArray1["amount"].ToString());
+                    ranklistamountall[i] = ranklistJsonArray1["amount"].ToString();
                 }
             }
             else
@@ -1137,7 +1137,7 @@ public class GetToken : MonoBehaviour
             code = int.Parse(value);
             if (code == 200)
             {
-                JArray speeddialJsonArray = JArray.Parse((speeddialresults["data"])["mlist"].ToString());
+                JArray speeddialJsonArray = JArray.Parse(speeddialresults["data"]["mlist"].ToString());
                 for (int i = 0; i < speeddialJsonArray.Count; i++)
                 {
                     JObject speeddialJsonArray1 = JObject.Parse(speeddialJsonArray[i].ToString());
